@@ -133,12 +133,12 @@ namespace 数据库
 
         public int CreateTables<T>()
         {
-            return cnn.CreateTable<T>();
+            return (int)cnn.CreateTable<T>();
         }
 
         public int CreateTables(Type type)
         {
-            return cnn.CreateTable(type);
+            return (int)cnn.CreateTable(type);
         }
 
         internal int Delete(object obj)
@@ -207,7 +207,7 @@ namespace 数据库
 
         public int 删除表(Type type)
         {
-            return cnn.DropTable(type);
+            return cnn.DropTable(cnn.GetMapping(type));
         }
 
         public int 删除表<T>()

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using SQLite;
-using SQLiteHelper;
+using static 数据库.SQLiteHelper;
 
 namespace 数据库
 {
