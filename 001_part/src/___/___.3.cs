@@ -59,7 +59,7 @@ namespace 数据库
 					break;
 				case 时间段枚举.本周:
 
-					var a1 = ds.AddDays(1 - (int)ds.DayOfWeek - 7);
+					var a1 = ds.AddDays(-(((int)ds.DayOfWeek + 6) % 7));
 					r.Min = a1.AddDays(第几 * 7);
 					r.Max = r.Min.AddDays(7);
 					break;

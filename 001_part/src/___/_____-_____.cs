@@ -1056,7 +1056,7 @@ namespace 数据库
 
         public 数值集合 Get()
         {
-            return 对象号集合缓存;
+            return 对象号集合缓存 = new 筛选(属性号, 属性值, 比较符号).Get();
 
 
         }

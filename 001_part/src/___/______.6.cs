@@ -43,6 +43,7 @@ namespace 数据库
 			var properties = 数据基础功能.GetPropertiesNadkey(type);
 
 			new PutWork(表名称, vs, properties);
+			数据基础功能.保存();
 		}
 		internal int 删除All对象<T>()
 		{

@@ -10,6 +10,11 @@ namespace 数据库
         //假设每个文件仅有一个对象的物理版本概念
         private static List<z> zs = new List<z>();
 
+        public z()
+        {
+            zs.Add(this);
+        }
+
 
         /// <summary>
         /// 对象的一个属性值或本身
