@@ -27,13 +27,6 @@ namespace BackEnd.Tests
         public string 值 { get; set; }
     }
 
-    public class 导入行
-    {
-        [PrimaryKey]
-        public int 键 { get; set; }
-        public string 值 { get; set; }
-    }
-
     public class 读行 : SQLiteHelper.存储类型
     {
         public string 名称 { get; set; }
@@ -136,13 +129,13 @@ namespace BackEnd.Tests
         [Fact] // 工作 5
         public void TryInsertAll_跳过重复键()
         {
-            数据.CreateTables<导入行>();
-            数据.DeleteAll<导入行>();
-            数据.Insert(new 导入行 { 键 = 1, 值 = "旧" });
-            var 新行 = new[] { new 导入行 { 键 = 1, 值 = "新" }, new 导入行 { 键 = 2, 值 = "二" }, new 导入行 { 键 = 3, 值 = "三" } };
+            数据.CreateTables<键值行>();
+            数据.DeleteAll<键值行>();
+            数据.Insert(new 键值行 { 键 = 1, 值 = "旧" });
+            var 新行 = new[] { new 键值行 { 键 = 1, 值 = "新" }, new 键值行 { 键 = 2, 值 = "二" }, new 键值行 { 键 = 3, 值 = "三" } };
             Assert.Equal(2, 数据.TryInsertAll(新行));
-            Assert.Equal("旧", 数据.查找<导入行>("键 = 1").值);
-            Assert.Equal(3, SQLiteHelper.主.GetCountOfTable("导入行"));
+            Assert.Equal("旧", 数据.查找<键值行>("键 = 1").值);
+            Assert.Equal(3, SQLiteHelper.主.GetCountOfTable("键值行"));
         }
 
         [Fact] // 工作 6
