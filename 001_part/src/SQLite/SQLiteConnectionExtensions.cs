@@ -18,10 +18,7 @@ namespace SQLite
             {
                 int count = 0;
                 foreach (var 表名 in 表名s)
-                {
-                    var 表 = "\"" + 表名.Replace("\"", "\"\"") + "\"";
-                    count += cnn.Execute("INSERT OR IGNORE INTO main." + 表 + " SELECT * FROM 导入源." + 表);
-                }
+                    count += cnn.Execute("INSERT OR IGNORE INTO main." + 表名 + " SELECT * FROM 导入源." + 表名);
                 return count;
             }
             finally
