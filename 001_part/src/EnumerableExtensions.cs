@@ -16,9 +16,7 @@ public static class EnumerableExtensions
     /// <returns>当查询的值不存在时返回-1， 否则返回其在可枚举对象中的索引值。</returns>
     public static int IndexOf<T>(this IEnumerable<T> obj, T value)
     {
-        // Max picks the last matching index, not the first, and enumerates the whole sequence. An
-        // empty sequence throws, and a null element throws on Equals.
-        return obj.Select((a, i) => a.Equals(value) ? i : -1).Max();
+        return obj.Select((a, i) => Equals(a, value) ? i : -1).Where(i => i >= 0).DefaultIfEmpty(-1).First();
     }
 
     /// <summary>   
@@ -31,7 +29,6 @@ public static class EnumerableExtensions
     /// <returns>当查询的值不存在时返回-1， 否则返回其在可枚举对象中的索引值。</returns>
     public static int IndexOf<T>(this IEnumerable<T> obj, T value, IEqualityComparer<T> comparer)
     {
-        // Also returns the last match. An empty sequence makes Max throw.
-        return obj.Select((a, i) => comparer.Equals(a, value) ? i : -1).Max();
+        return obj.Select((a, i) => comparer.Equals(a, value) ? i : -1).Where(i => i >= 0).DefaultIfEmpty(-1).First();
     }
 }
