@@ -54,6 +54,11 @@ namespace 数据库
                 return BitConverter.ToBoolean(bs, 0);
             }
 
+            if (type == typeof(byte))
+            {
+                return (byte)BitConverter.ToInt16(bs, 0);
+            }
+
             if (type == typeof(short))
             {
                 return BitConverter.ToInt16(bs, 0);
@@ -107,6 +112,16 @@ namespace 数据库
             if (type == typeof(TimeSpan))
             {
                 return new TimeSpan(BitConverter.ToInt64(bs, 0));
+            }
+
+            if (type == typeof(DateTimeOffset))
+            {
+                return new DateTimeOffset(BitConverter.ToInt64(bs, 0), TimeSpan.Zero);
+            }
+
+            if (type == typeof(Guid))
+            {
+                return new Guid(bs);
             }
 
             if (type == typeof(byte[]))
