@@ -91,13 +91,14 @@ public class 数值集合
 	/// </summary>
 	public void Remove(int min)
 	{
-		// Finds the last interval whose Min is at or below the value. A value inside it splits it,
-		// so removing 5 from [3,8] gives [3,4] and [6,8].
+		// Finds the last interval whose Min is at or below the value. A value past its Max is not
+		// held. A value inside it splits it, so removing 5 from [3,8] gives [3,4] and [6,8].
 		for (int i = list.Count - 1; i >= 0; i--)
 		{
 			整数区间 xj = list[i];
 			if (min >= xj.Min)
 			{
+				if (min > xj.Max) return;
 				if (min == xj.Min)
 				{
 					xj.Min += 1;
