@@ -379,8 +379,7 @@ namespace 数据库
 					return last;
 				}
 
-				base.Put(对象号, 属性名, v);
-				return last;
+				return base.Put(对象号, 属性名, v);
 			}
 		}
 	}
