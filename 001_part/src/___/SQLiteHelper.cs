@@ -177,6 +177,7 @@ namespace 数据库
 
         public int 导入(string name, IList<string> 表名s)
         {
+            this.通知备份数据库();
             lock (objForLock)
             {
                 int count = 0;
