@@ -60,9 +60,9 @@ public static class BarQrCodeHelper
             endx--;
         }
         // FromLTRB uses testx for both the top and left edges and endx for both the right and
-        // bottom edges, so the result is always square. The right and bottom edges are exclusive,
-        // so the last black column and row are dropped.
-        bitmap = bitmap.Clone(Rectangle.FromLTRB(testx, testx, endx, endx), bitmap.PixelFormat);
+        // bottom edges, so the result is always square. Its right and bottom edges are exclusive,
+        // so endx + 1 keeps the last black column and row.
+        bitmap = bitmap.Clone(Rectangle.FromLTRB(testx, testx, endx + 1, endx + 1), bitmap.PixelFormat);
         return bitmap;
     }
 
