@@ -265,6 +265,17 @@ namespace BackEnd.Tests
             Assert.Equal(0, SQLiteHelper.主.导入(源路径, new[] { "键值行" }));
         }
 
+        [Fact]
+        public void 导入_单独也需要备份()
+        {
+            var 源路径 = Path.Combine(测试环境.新文件夹(), "源.sqlite");
+            using (var 源 = new SQLiteConnection(源路径)) 源.CreateTable<键值行>();
+            数据.CreateTables<键值行>();
+            SQLiteHelper.主.需要备份数据库 = false;
+            SQLiteHelper.主.导入(源路径, new[] { "键值行" });
+            Assert.True(SQLiteHelper.主.需要备份数据库);
+        }
+
         [Fact] // 工作 11
         public void 添加到保存组_由工作线程写入()
         {

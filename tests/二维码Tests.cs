@@ -14,6 +14,20 @@ namespace BackEnd.Tests
             return 图;
         }
 
+        /// <summary>最左到最右的黑色像素所跨的列数。</summary>
+        static int 黑区宽(Bitmap 图)
+        {
+            int 左 = 图.Width, 右 = -1;
+            for (int x = 0; x < 图.Width; x++)
+                for (int y = 0; y < 图.Height; y++)
+                    if (图.GetPixel(x, y).ToArgb() == Color.Black.ToArgb())
+                    {
+                        左 = System.Math.Min(左, x);
+                        右 = x;
+                    }
+            return 右 - 左 + 1;
+        }
+
         [Fact] // 工作 33
         public void 二维码_生成与识别()
         {
@@ -21,11 +35,13 @@ namespace BackEnd.Tests
             Assert.Equal("收款 12.50 元", BarQrCodeHelper.DecodeBarQrCode(码));
             Assert.Equal(Color.Red.ToArgb(), 码.GetPixel(100, 100).ToArgb());
             Assert.Equal("Q", BarQrCodeHelper.DecodeBarQrCode(BarQrCodeHelper.生成二维码(120, "Q", ErrorCorrectionLevel.Q)));
-            foreach (var 裁边 in new[] { BarQrCodeHelper.生成高纠错二维码(210, "高"), BarQrCodeHelper.生成中纠错二维码(210, "中"), BarQrCodeHelper.生成低纠错二维码(210, "低") })
+            foreach (var (裁边, 级别, 文字) in new[] { (BarQrCodeHelper.生成高纠错二维码(200, "高"), ErrorCorrectionLevel.H, "高"), (BarQrCodeHelper.生成中纠错二维码(200, "中"), ErrorCorrectionLevel.M, "中"), (BarQrCodeHelper.生成低纠错二维码(200, "低"), ErrorCorrectionLevel.L, "低") })
             {
                 Assert.Equal(裁边.Width, 裁边.Height);
-                Assert.True(裁边.Width < 210);
+                Assert.True(裁边.Width < 200);
+                Assert.Equal(黑区宽(BarQrCodeHelper.生成二维码(200, 文字, 级别)), 裁边.Width);
                 Assert.Equal(Color.Black.ToArgb(), 裁边.GetPixel(0, 0).ToArgb());
+                Assert.Equal(文字, BarQrCodeHelper.DecodeBarQrCode(裁边));
             }
             Assert.Equal("", BarQrCodeHelper.DecodeBarQrCode(纯色图(50, 50, Color.White)));
         }

@@ -48,6 +48,10 @@ namespace BackEnd.Tests
             s.Remove(30);
             s.Remove(40);
             Assert.Equal("1-29", 区间(s));
+            var 单 = new 数值集合(5, 5);
+            单.Remove(5);
+            单.Remove(6);
+            Assert.Equal(0, 单.Count);
             s.Add(31, 31);
             s.Add(33, 35);
             s.Add(32, 32);
@@ -77,20 +81,17 @@ namespace BackEnd.Tests
         [Fact] // 工作 26
         public void 字节转换_往返与不支持的类型()
         {
-            var 值 = new object[] { "文字", true, (short)-2, -3, -4L, 1.5f, 2.25, '字', 5u, (ushort)6, new DateTime(2026, 12, 14, 1, 2, 3), TimeSpan.FromSeconds(7), new byte[] { 1, 2 } };
+            var 值 = new object[] { "文字", true, (short)-2, -3, -4L, 1.5f, 2.25, '字', 5u, (ushort)6, new DateTime(2026, 12, 14, 1, 2, 3), TimeSpan.FromSeconds(7), new byte[] { 1, 2 }, (byte)200, Guid.NewGuid() };
             foreach (var v in 值)
                 Assert.Equal(v, v.ToBytes().ToObject(v.GetType()));
             Assert.Equal(1.25m, 1.25m.ToBytes().ToObject(typeof(decimal)));
             Assert.Equal(Color.FromArgb(10, 20, 30, 40).ToArgb(), ((Color)Color.FromArgb(10, 20, 30, 40).ToBytes().ToObject(typeof(Color))).ToArgb());
             Assert.Equal(5, DayOfWeek.Friday.ToBytes().ToObject(typeof(DayOfWeek)));
-            Assert.Equal(2, ((byte)7).ToBytes().Length);
-            var g = Guid.NewGuid();
-            Assert.Equal(g.ToByteArray(), g.ToBytes());
-            Assert.Equal(BitConverter.GetBytes(new DateTimeOffset(2026, 1, 1, 0, 0, 0, TimeSpan.FromHours(8)).UtcTicks), new DateTimeOffset(2026, 1, 1, 0, 0, 0, TimeSpan.FromHours(8)).ToBytes());
+            var 时刻 = new DateTimeOffset(2026, 1, 1, 8, 0, 0, TimeSpan.FromHours(8));
+            Assert.Equal(时刻.UtcDateTime, ((DateTimeOffset)时刻.ToBytes().ToObject(typeof(DateTimeOffset))).UtcDateTime);
             Assert.Null(ByteConvertHelper.ToBytes(null));
             Assert.Null(ByteConvertHelper.ToObject(null, typeof(int)));
             Assert.Throws<NotSupportedException>(() => new object().ToBytes());
-            Assert.Throws<NotSupportedException>(() => new byte[16].ToObject(typeof(Guid)));
             Assert.Equal(new List<string> { "甲", "乙" }, ByteConvertHelper.Bytes2Object(ByteConvertHelper.Object2Bytes(new List<string> { "甲", "乙" })));
             Assert.Equal("收款", ByteConvertHelper.ToString("收款".GetBytes()));
             Assert.Null(ByteConvertHelper.GetBytes(null));
@@ -154,8 +155,12 @@ namespace BackEnd.Tests
             var 列 = new[] { "甲", "乙", "丙" };
             Assert.Equal(1, 列.IndexOf("乙"));
             Assert.Equal(-1, 列.IndexOf("丁"));
-            Assert.Equal(1, new[] { "a", "B" }.IndexOf("b", StringComparer.OrdinalIgnoreCase));
+            Assert.Equal(1, new[] { "a", "B", "b" }.IndexOf("b", StringComparer.OrdinalIgnoreCase));
             Assert.Equal(-1, new[] { "a", "B" }.IndexOf("c", StringComparer.OrdinalIgnoreCase));
+            Assert.Equal(0, new[] { 3, 5, 3 }.IndexOf(3));
+            Assert.Equal(1, new[] { null, "a" }.IndexOf("a"));
+            Assert.Equal(-1, new int[0].IndexOf(3));
+            Assert.Equal(-1, new string[0].IndexOf("a", StringComparer.OrdinalIgnoreCase));
         }
 
         [Fact] // 工作 29

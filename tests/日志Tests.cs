@@ -31,6 +31,10 @@ namespace BackEnd.Tests
         public string 类型 { get; set; }
     }
 
+    public class 删除甲 : 删除记录 { }
+
+    public class 删除乙 : 删除记录 { }
+
     public class 迁移行 : SQLiteHelper.存储类型
     {
         public string 类型 { get; set; }
@@ -102,6 +106,18 @@ namespace BackEnd.Tests
             Assert.Equal(9, BitConverter.ToDouble(数据记录s.Def.Get(起 + 1, Bytes编号表.取编号("金额")).值, 0));
         }
 
+        [Fact]
+        public void UpWork_Put_返回刚写的记录()
+        {
+            var 行 = new 放入记录 { 金额 = 29 };
+            new 数据记录s.PutWork(new[] { 行 });
+            行.金额 = 30;
+            var u = new 数据记录s.UpWork(new[] { 行 });
+            var 记录 = u.Put(行.编号, Bytes编号表.取编号("金额"), 31.0);
+            Assert.Equal(31.0, BitConverter.ToDouble(记录.值, 0));
+            Assert.Same(记录, 数据记录s.Def.Get(行.编号, Bytes编号表.取编号("金额")));
+        }
+
         [Fact] // 工作 14
         public void 读取对象_重启后仍在()
         {
@@ -137,6 +153,19 @@ namespace BackEnd.Tests
             Assert.Equal(1, 之前.Count);
             数据基础功能.保存();
             Assert.Equal(1, 重启后(读取删除));
+        }
+
+        [Fact]
+        public void 删除对象_两表各删唯一对象_集合为空()
+        {
+            var 甲 = new 删除甲 { 类型 = "甲" };
+            var 乙 = new 删除乙 { 类型 = "乙" };
+            new 数据记录s.PutWork(new[] { 甲 });
+            new 数据记录s.PutWork(new[] { 乙 });
+            数据记录s.Def.删除对象(甲);
+            数据记录s.Def.删除对象(乙);
+            Assert.Equal(0, new 表集合<删除甲>().Count);
+            Assert.Empty(数据记录s.Def.GetAllObjList<删除甲>());
         }
 
         [Fact] // 工作 16
