@@ -303,12 +303,16 @@ namespace BackEnd.Tests
         {
             var 路径 = Path.Combine(测试环境.新文件夹(), "维护.sqlite");
             var h = new SQLiteHelper(路径);
+            var 同路径 = new SQLiteHelper(路径);
             Assert.Equal(0, h.CreateTables<删行>());
             Assert.Equal(1, h.Execute("insert into 删行 (名称) values ('a')"));
             h.清理();
             h.Close();
-            Assert.Equal(1, new SQLiteHelper(路径).GetCountOfTable("删行"));
-            new SQLiteHelper(路径).删除数据库文件();
+            Assert.Equal(1, 同路径.GetCountOfTable("删行"));
+            同路径.Close();
+            var 再开 = new SQLiteHelper(路径);
+            Assert.Equal(1, 再开.GetCountOfTable("删行"));
+            再开.删除数据库文件();
             Assert.False(File.Exists(路径));
             var 时间 = new DateTime(2026, 12, 14, 8, 5, 3);
             Assert.Equal("2026-12-14T08:05:03", h.SqliteDateTimeStr(时间));

@@ -121,14 +121,21 @@ namespace 数据库
                     cnn = new SQLiteConnection(dbPath, F, false);
                     ConnDic.Add(dbPath, cnn);
                 }
+                OpenHelpers.Add(this);
             }
         }
 
         public void Close()
         {
-            // Removing the entry makes the next helper for this path open a new connection.
-            ConnDic.Remove(cnn.DatabasePath);
-            cnn.Close();
+            lock (ConnDic)
+            {
+                OpenHelpers.Remove(this);
+                // The shared connection stays open while another helper for this path still uses it.
+                if (OpenHelpers.Exists(h => h.cnn == cnn)) return;
+                // Removing the entry makes the next helper for this path open a new connection.
+                ConnDic.Remove(cnn.DatabasePath);
+                cnn.Close();
+            }
         }
 
         public int CreateTables<T>()
@@ -152,6 +159,7 @@ namespace 数据库
 
         readonly static object objForLock = new object();
         readonly static Dictionary<string, SQLiteConnection> ConnDic = new Dictionary<string, SQLiteConnection>();
+        readonly static List<SQLiteHelper> OpenHelpers = new List<SQLiteHelper>();
         internal int DeleteRange<T>(IEnumerable<T> list)
         {
             通知备份数据库();
@@ -337,7 +345,8 @@ namespace 数据库
 
         public void 删除数据库文件()
         {
-            // The connection is closed first so the file is not held open when deleted.
+            // The connection is closed first, unless another helper still uses it, so the file is
+            // not held open when deleted.
             Close();
             File.Delete(cnn.DatabasePath);
         }
@@ -375,7 +384,8 @@ namespace 数据库
             }
             if (缺省初始化 != null)
             {
-                var 初始化数据 = 缺省初始化();
+                // Read once, so the rows returned are the rows inserted.
+                var 初始化数据 = new List<object>(缺省初始化());
                 foreach (T item in 初始化数据)
                     list.Add(item);
                 this.InsertAll(初始化数据);
