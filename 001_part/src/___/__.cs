@@ -16,6 +16,7 @@ namespace 数据库
         static List<object> 需要保存List = new List<object>(5);
         static string 工作目录1;
         static Thread 保存工作进行时Thread;
+        static readonly object 保存组锁 = new object();
 
         public static string 默认工作目录 { get { return Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\收款语音播报\\"; } }
         public static string 工作文件夹
@@ -89,44 +90,50 @@ namespace 数据库
         public static void 添加到保存组(object data, bool 添加 = true)
         {
             List<object> values;
-            if (添加) values = 需要添加List;
-            else values = 需要保存List;
             // Objects already queued are skipped. A worker thread starts only when none is
-            // running.
-            if (!values.Contains(data))
+            // running. The lock keeps the worker from swapping the list or ending meanwhile.
+            lock (保存组锁)
             {
-                values.Add(data);
-                if (保存工作进行时Thread == null)
+                if (添加) values = 需要添加List;
+                else values = 需要保存List;
+                if (!values.Contains(data))
                 {
-                    保存工作进行时Thread = new Thread(保存工作进行时);
-                    保存工作进行时Thread.Start();
+                    values.Add(data);
+                    if (保存工作进行时Thread == null)
+                    {
+                        保存工作进行时Thread = new Thread(保存工作进行时);
+                        保存工作进行时Thread.Start();
+                    }
                 }
             }
         }
 
         public static void 保存工作进行时()
         {
-            // Each pass swaps in a fresh list before writing. Objects queued during the write go
-            // into the new list, and inserts run before updates. The thread clears its field and
-            // ends once both lists are empty. The next queued object starts a new thread.
-            while (需要添加List.Count > 0 || 需要保存List.Count>0)
+            // Each pass swaps in fresh lists before writing. Objects queued during the write go
+            // into the new lists, and inserts run before updates. The thread clears its field and
+            // ends once both lists are empty, under the same lock as 添加到保存组, so the next
+            // queued object starts a new thread.
+            while (true)
             {
-                if (需要添加List.Count > 0)
+                List<object> 添加组, 保存组;
+                lock (保存组锁)
                 {
-                    var newlist = 需要添加List;
+                    if (需要添加List.Count == 0 && 需要保存List.Count == 0)
+                    {
+                        保存工作进行时Thread = null;
+                        return;
+                    }
+                    添加组 = 需要添加List;
                     需要添加List = new List<object>(5);
-                    数据.InsertAll(newlist);
-                }
-                if (需要保存List.Count > 0)
-                {
-                    var newlist = 需要保存List;
+                    保存组 = 需要保存List;
                     需要保存List = new List<object>(5);
-                    数据.UpdateAll(newlist);
                 }
+                if (添加组.Count > 0) 数据.InsertAll(添加组);
+                if (保存组.Count > 0) 数据.UpdateAll(保存组);
                 // Items queued after a pass wait up to 10 seconds before being written.
                 Thread.Sleep(10000);
             }
-            保存工作进行时Thread = null;
         }
 
         public static int Insert(object data)
