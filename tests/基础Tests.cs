@@ -204,5 +204,19 @@ namespace BackEnd.Tests
             Assert.Same(值, z.to<object>(自身));
             Assert.Null(z.to<object>(new object()));
         }
+
+        class 整数引用 : 引用值<int> { }
+        class 根值 : 属性值<int> { public int 数; public override int GetT() => 数; }
+        class 倍值 : 属性值<int> { public override int GetT() => 引用.值.值 * 2; }
+
+        [Fact]
+        public void 属性值_沿引用取值()
+        {
+            var 根 = new 根值 { 数 = 3 };
+            var 派生 = new 倍值 { 引用 = new 整数引用 { 值 = 根 } };
+            Assert.Equal(6, 派生.值);
+            根.数 = 4;
+            Assert.Equal(8, 派生.值);
+        }
     }
 }

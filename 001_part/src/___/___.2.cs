@@ -28,7 +28,11 @@ namespace 数据库
             }
         }
         public T 缓存;
-        引用值<T> 引用;
+        /// <summary>
+        /// The value this one is worked out from; null for a value that has none, which GetT works
+        /// out on every read.
+        /// </summary>
+        public 引用值<T> 引用;
 
         public int 版本号;
 
@@ -36,7 +40,7 @@ namespace 数据库
 
         public bool 更新()
         {
-            if (引用.更新())
+            if (引用 == null || 引用.更新())
             {
                 缓存 = GetT();
                 return true;
