@@ -11,6 +11,7 @@ namespace 数据库
             {
                 var 表 = 取表("收款记录");
                 var r = 表.查询("", 0);
+                if (r.Count == 0) return;
                 var t = r[0];
                 t.存值("", 2);
             }
@@ -92,7 +93,7 @@ namespace 数据库
                 public int 值;
             }
 
-            List<属性的值记录> 记录s;
+            List<属性的值记录> 记录s = new List<属性的值记录>();
 
             int 取值(string 属性名,int 偏移时间)
             {
@@ -128,7 +129,7 @@ namespace 数据库
             /// <summary>
             /// 每次改动值都单记录，
             /// </summary>
-            Dictionary<int, int> 值记录s;
+            Dictionary<int, int> 值记录s = new Dictionary<int, int>();
             int 当前我时间;
 
             int 更改(int z)
@@ -160,7 +161,7 @@ namespace 数据库
             /// <summary>
             /// list 的下标作为时间戳，时间固定间隔。
             /// </summary>
-            List<int> 值记录s;
+            List<int> 值记录s = new List<int>();
 
             int 更改(int z)
             {
