@@ -14,7 +14,7 @@ namespace 数据库
     class 属性
     {
         private 属性 基;	//在建立此属性后的前属性
-        private List<int> 值缓存;
+        private List<int> 值缓存 = new List<int>();
         public int 版本号;	//反映此属性值是否有修改
         private int 基版本号;
 
@@ -39,14 +39,15 @@ namespace 数据库
         private List<int> Gets()
         {
             // A base version above the one last seen means the base has values this cache has not
-            // taken in yet.
-            if (基.版本号 > 基版本号)
+            // taken in yet. A 属性 with no base has nothing to take in.
+            if (基 != null && 基.版本号 > 基版本号)
             {
                 var 增量 = 基.增量迭代器(基版本号);
                 foreach (var item in 增量)
                 {
                     处理(item);
                 }
+                基版本号 = 基.版本号;
             }
 
             return 值缓存;
