@@ -74,8 +74,9 @@ namespace 数据库
             }
 
             // A property that is missing, or whose value is not a 值<object>, leaves value null,
-            // and the next line throws.
+            // which reads as default(T).
             var value= ((对象)所属对象).获取属性值(属性名称 ,对象版本号) as 值<object>;
+            if (value == null) return default(T);
             return (T)value.GetT();
         }
 
@@ -141,7 +142,7 @@ namespace 数据库
     class 对象
     {
 
-        private List<属性值> 属性s;
+        private List<属性值> 属性s = new List<属性值>();
 
 
         /// <summary>
