@@ -128,6 +128,8 @@ namespace BackEnd.Tests
             Assert.True(基础功能.比较(a, b) < 0 && 基础功能.比较(b, a) > 0);
             Assert.True(基础功能.比较(new byte[] { 1, 2 }, new byte[] { 1, 3 }) < 0);
             Assert.True(基础功能.比较(null, a) < 0 && 基础功能.比较(a, null) > 0 && 基础功能.比较(null, null) == 0);
+            Assert.True(基础功能.比较(new byte[] { 1, 2, 3, 4 }, a) < 0 && 基础功能.比较(a, new byte[] { 1, 2, 3, 4 }) > 0);
+            Assert.True(基础功能.比较(new byte[0], new byte[0]) == 0 && 基础功能.比较(new byte[0], a) < 0);
             Assert.True(a.等于((byte[])a.Clone()) && new byte[0].等于(new byte[0]));
             Assert.False(a.等于(b) || a.等于(new byte[] { 1, 2, 3 }) || a.等于(null));
             Assert.True(new byte[] { 9, 1, 2 }.等于(new byte[] { 9, 1, 2 }) && !new byte[] { 9, 1, 2 }.等于(new byte[] { 9, 1, 3 }));

@@ -103,8 +103,9 @@ public static class 基础功能
 	}
 
 	/// <summary>
-	/// A null array orders before a non-null one. Otherwise this returns the difference of the
-	/// first unequal word read, so only zero versus non-zero and the sign carry meaning.
+	/// A null array orders before a non-null one, and a shorter array before a longer one.
+	/// Otherwise this returns the difference of the first unequal word read, so only zero versus
+	/// non-zero and the sign carry meaning.
 	/// </summary>
 	public static unsafe int 比较(byte[] bs1, byte[] bs2)
 	{
@@ -114,6 +115,8 @@ public static class 基础功能
 			return -1;
 		}
 		else if (bs2 == null) { return 1; }
+		// Equal lengths keep every read below inside both arrays; two empty arrays are equal.
+		if (bs1.Length != bs2.Length || bs1.Length == 0) { return bs1.Length - bs2.Length; }
 		fixed (byte* p1 = bs1, p2 = bs2)
 		{
 			if (bs1.Length < 4)
