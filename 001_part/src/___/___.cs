@@ -370,7 +370,7 @@ namespace 数据库
                                 // comparer and leaves the switch.
                                 if (属性值 is short || 属性值 is char)
                                 {
-                                    short 整数 = (short)属性值; 比较 = bs => BitConverter.ToInt16(bs, 0) > 整数; break;
+                                    short 整数 = (short)Convert.ToInt32(属性值); 比较 = bs => BitConverter.ToInt16(bs, 0) > 整数; break;
                                 }
                                 if (属性值 is ushort)
                                 {
@@ -433,7 +433,7 @@ namespace 数据库
                                 }
                                 if (属性值 is short || 属性值 is char)
                                 {
-                                    short 整数 = (short)属性值; 比较 = bs => BitConverter.ToInt16(bs, 0) < 整数; break;
+                                    short 整数 = (short)Convert.ToInt32(属性值); 比较 = bs => BitConverter.ToInt16(bs, 0) < 整数; break;
                                 }
                                 if (属性值 is ushort)
                                 {
@@ -491,7 +491,7 @@ namespace 数据库
                                 }
                                 if (属性值 is short || 属性值 is char)
                                 {
-                                    short 整数 = (short)属性值; 比较 = bs => BitConverter.ToInt16(bs, 0) >= 整数; break;
+                                    short 整数 = (short)Convert.ToInt32(属性值); 比较 = bs => BitConverter.ToInt16(bs, 0) >= 整数; break;
                                 }
                                 if (属性值 is ushort)
                                 {
@@ -549,7 +549,7 @@ namespace 数据库
                                 }
                                 if (属性值 is short || 属性值 is char)
                                 {
-                                    short 整数 = (short)属性值; 比较 = bs => BitConverter.ToInt16(bs, 0) <= 整数; break;
+                                    short 整数 = (short)Convert.ToInt32(属性值); 比较 = bs => BitConverter.ToInt16(bs, 0) <= 整数; break;
                                 }
                                 if (属性值 is ushort)
                                 {
@@ -815,7 +815,7 @@ namespace 数据库
                 if (end > list.Count)
                 {
                     end = list.Count;
-                    数量 = end - 起始;
+                    数量 = Math.Max(0, end - 起始);
                 }
                 List<object> Resulets = new List<object>(数量);
                 for (int i = 起始; i < end; i++)
@@ -945,7 +945,7 @@ namespace 数据库
             {
                 if (!主需要保存变化记录s.Contains(o))
                 {
-                    主需要保存变化记录s.Add(this);
+                    主需要保存变化记录s.Add(o);
                 }
             }
             /// <summary>

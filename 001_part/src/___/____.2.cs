@@ -120,13 +120,12 @@ namespace 数据库
 
             int num = 起始 + 数量;
             // The end is clamped to the list length. For example, with 10 records, 起始 8 and 数量 5,
-            // num becomes 10 and 数量 becomes 2.
+            // num becomes 10 and 数量 becomes 2. A 起始 past the end gives an empty page.
             if (num > list.Count)
             {
                 num = list.Count;
-                数量 = num - 起始;
+                数量 = Math.Max(0, num - 起始);
             }
-            // A 起始 past the end makes 数量 negative here, so this constructor throws.
             var li = new List<object>(数量);
             for (int i = 起始; i < num; i++)
             {
