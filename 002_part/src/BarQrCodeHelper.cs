@@ -42,6 +42,8 @@ public static class BarQrCodeHelper
 
     static Bitmap 去除边(Bitmap bitmap)
     {
+        // A code the writer could not make stays null, as EncodeBarQrCode gives it.
+        if (bitmap == null) return null;
         int testx = 0;
         while (true)
         {
@@ -61,9 +63,11 @@ public static class BarQrCodeHelper
         }
         // FromLTRB uses testx for both the top and left edges and endx for both the right and
         // bottom edges, so the result is always square. Its right and bottom edges are exclusive,
-        // so endx + 1 keeps the last black column and row.
-        bitmap = bitmap.Clone(Rectangle.FromLTRB(testx, testx, endx + 1, endx + 1), bitmap.PixelFormat);
-        return bitmap;
+        // so endx + 1 keeps the last black column and row. The full-size bitmap is released.
+        using (bitmap)
+        {
+            return bitmap.Clone(Rectangle.FromLTRB(testx, testx, endx + 1, endx + 1), bitmap.PixelFormat);
+        }
     }
 
     public static Bitmap 生成二维码(int Width, string code, ZXing.QrCode.Internal.ErrorCorrectionLevel 纠错级别)
@@ -161,11 +165,9 @@ public static class BarQrCodeHelper
             if (qrcodeoptions != null && qrcodeoptions.Logo!=null)
             {
                 int retangleXY = (int)(options.Width * 0.85) / 2;
-                // The fifth argument is an assignment expression, so it passes 0 and also sets
-                // qrcodeoptions.LogoPadding to 0 on the caller's object. With a border gap of 0,
-                // the white rounded box is skipped and the logo is drawn bare. Worked example:
-                // Width 200 gives a 30-pixel logo at (85, 85).
-                Poster_Bmp = 嵌套图片(Poster_Bmp, (Bitmap)qrcodeoptions.Logo, (int)(options.Width * 0.15), retangleXY, retangleXY, qrcodeoptions.LogoPadding = 0, 1);
+                // The logo sits in a white rounded box, LogoPadding inside its edge, with corners of
+                // radius Radius. Worked example: Width 200 gives a 30-pixel box at (85, 85).
+                Poster_Bmp = 嵌套图片(Poster_Bmp, (Bitmap)qrcodeoptions.Logo, (int)(options.Width * 0.15), retangleXY, retangleXY, qrcodeoptions.LogoPadding, qrcodeoptions.Radius);
 
 
             }
