@@ -92,14 +92,19 @@ public class 数值集合
 	public void Remove(int min)
 	{
 		// Finds the last interval whose Min is at or below the value. A value past its Max is not
-		// held. A value inside it splits it, so removing 5 from [3,8] gives [3,4] and [6,8].
+		// held. A one-value interval is dropped. A value inside it splits it, so removing 5 from
+		// [3,8] gives [3,4] and [6,8].
 		for (int i = list.Count - 1; i >= 0; i--)
 		{
 			整数区间 xj = list[i];
 			if (min >= xj.Min)
 			{
 				if (min > xj.Max) return;
-				if (min == xj.Min)
+				if (xj.Min == xj.Max)
+				{
+					list.RemoveAt(i);
+				}
+				else if (min == xj.Min)
 				{
 					xj.Min += 1;
 				}
@@ -229,7 +234,9 @@ public class 数值集合
 				break;
 			}
 		}
-		if (区间 == null || max < 区间.Min)
+		// The -1 merges a range that ends just below the interval, as the +1 above does for one
+		// that starts just past it.
+		if (区间 == null || max < 区间.Min - 1)
 		{
 			list.Insert(index, new 整数区间() { Min = min, Max = max });
 			return;
