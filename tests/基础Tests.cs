@@ -86,7 +86,7 @@ namespace BackEnd.Tests
                 Assert.Equal(v, v.ToBytes().ToObject(v.GetType()));
             Assert.Equal(1.25m, 1.25m.ToBytes().ToObject(typeof(decimal)));
             Assert.Equal(Color.FromArgb(10, 20, 30, 40).ToArgb(), ((Color)Color.FromArgb(10, 20, 30, 40).ToBytes().ToObject(typeof(Color))).ToArgb());
-            Assert.Equal(5, DayOfWeek.Friday.ToBytes().ToObject(typeof(DayOfWeek)));
+            Assert.Equal(DayOfWeek.Friday, DayOfWeek.Friday.ToBytes().ToObject(typeof(DayOfWeek)));
             var 时刻 = new DateTimeOffset(2026, 1, 1, 8, 0, 0, TimeSpan.FromHours(8));
             Assert.Equal(时刻.UtcDateTime, ((DateTimeOffset)时刻.ToBytes().ToObject(typeof(DateTimeOffset))).UtcDateTime);
             Assert.Null(ByteConvertHelper.ToBytes(null));

@@ -141,7 +141,7 @@ namespace 数据库
 
             if (type.IsEnum)
             {
-                return BitConverter.ToInt32(bs, 0);
+                return Enum.ToObject(type, BitConverter.ToInt32(bs, 0));
             }
 
             throw new NotSupportedException();
