@@ -53,9 +53,9 @@ public class 变量表达式
 public class 包
 {
     /// <summary>
-    /// This dictionary is static, so every 包 instance shares the same names and values.
+    /// Each 包 keeps its own names and values.
     /// </summary>
-    static Dictionary<int, 变量表达式> 字段s = new Dictionary<int, 变量表达式>();
+    Dictionary<int, 变量表达式> 字段s = new Dictionary<int, 变量表达式>();
 
     public object Get(int name)
     {
