@@ -40,9 +40,9 @@ internal static class 不使用类
 	{
 		// Paths are relative to the current directory, and FileMode.Open throws if a file is
 		// missing.
-		FileStream rs = new FileStream("变量库.db", FileMode.Open);
-		FileStream rs2 = new FileStream("缓存库.db", FileMode.Open);
-		return null;
+		using (FileStream rs = new FileStream("变量库.db", FileMode.Open))
+		using (FileStream rs2 = new FileStream("缓存库.db", FileMode.Open))
+			return null;
 	}
 
 

@@ -38,13 +38,16 @@ public static class 基础功能
 		{
 			rk = k.CreateSubKey(项, RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryOptions.None);
 		}
-		try
+		using (rk)
 		{
-			rk.SetValue(名, value);
-			return true;
-		}
-		catch (Exception)
-		{
+			try
+			{
+				rk.SetValue(名, value);
+				return true;
+			}
+			catch (Exception)
+			{
+			}
 		}
 		return false;
 	}

@@ -105,7 +105,7 @@ namespace 数据库
             // The name has one-second resolution. Two calls in the same second overwrite one copy,
             // because Backup copies with overwrite enabled.
             string destFileName = string.Format(@".\数据库\数据库{0:yy年M月d日H时m分s秒}.sqlite", DateTime.Now);
-            主.Backup(destFileName);
+            Backup(destFileName);
             return destFileName;
         }
 
