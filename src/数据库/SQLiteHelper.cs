@@ -71,9 +71,7 @@ namespace 数据库
 
             if (File.Exists(sFullName))
             {
-                System.IO.FileInfo info = new System.IO.FileInfo(sFullName);
-
-                lSize = info.Length;
+                lSize = new FileInfo(sFullName).Length;
             }
             return lSize;
         }
@@ -165,8 +163,7 @@ namespace 数据库
             通知备份数据库();
             lock (objForLock)
             {
-                int 返回数;
-                返回数 = 0;
+                int 返回数 = 0;
                 // All deletes run in one transaction. The sum of deleted rows is returned.
                 cnn.RunInTransaction(() =>
                 {
@@ -178,9 +175,9 @@ namespace 数据库
                 return 返回数;
             }
         }
-        public static SQLiteHelper 打开(string v)
+        public static SQLiteHelper 打开(string dbPath)
         {
-            return main = new SQLiteHelper(v);
+            return main = new SQLiteHelper(dbPath);
         }
 
         public int 导入(string name, IList<string> 表名s)
@@ -188,9 +185,7 @@ namespace 数据库
             this.通知备份数据库();
             lock (objForLock)
             {
-                int count = 0;
-                count = cnn.importData(name, 表名s);
-                return count;
+                return cnn.importData(name, 表名s);
             }
         }
 
@@ -304,8 +299,7 @@ namespace 数据库
             {
                 // Unlike Update, a missing table or column is not created here. The exception
                 // reaches the caller.
-                int change = cnn.UpdateAll(objects);
-                return change;
+                return cnn.UpdateAll(objects);
             }
         }
 
@@ -448,8 +442,7 @@ namespace 数据库
             var map = cnn.GetMapping(tp);
             try
             {
-                list = cnn.Query(map, sqlText);
-                return list;
+                return cnn.Query(map, sqlText);
             }
             catch (Exception ex)
             {
@@ -490,8 +483,7 @@ namespace 数据库
             var map = cnn.GetMapping(tp);
             try
             {
-                T t = cnn.CreateCommand(sql).ExecuteScalar<T>();
-                return t;
+                return cnn.CreateCommand(sql).ExecuteScalar<T>();
             }
             catch (Exception ex)
             {
@@ -532,10 +524,7 @@ namespace 数据库
         /// </summary>
         public static Type GetTypeByTableName(string tableName)
         {
-            Assembly v_Assembly = Assembly.GetExecutingAssembly();
-            var types = v_Assembly.GetTypes();
-
-            foreach (var item in types)
+            foreach (var item in Assembly.GetExecutingAssembly().GetTypes())
             {
                 if (item.Name == tableName)
                 {

@@ -14,7 +14,7 @@ namespace 数据库
     {
         static List<object> 需要添加List = new List<object>(5);
         static List<object> 需要保存List = new List<object>(5);
-        static string 工作目录1;
+        static string 工作目录;
         static Thread 保存工作进行时Thread;
         static readonly object 保存组锁 = new object();
 
@@ -25,25 +25,25 @@ namespace 数据库
             {
                 // Fallback order: the cached path if its folder exists, then the registry value,
                 // then 默认工作目录.
-                if (!Directory.Exists(工作目录1))
+                if (!Directory.Exists(工作目录))
                 {
                     try
                     {
                         // A missing or unreadable registry value is ignored. Only an existing
                         // folder is kept.
-                        工作文件夹 = (string)基础功能.读注册项值("RALVANEX", "工作文件夹");
-                        if (Directory.Exists(工作目录1)) return 工作目录1;
+                        工作文件夹 = 基础功能.读注册项值("RALVANEX", "工作文件夹");
+                        if (Directory.Exists(工作目录)) return 工作目录;
                     }
                     catch (Exception ex)
                     {
                     }
                     工作文件夹 = 默认工作目录;
                 }
-                return 工作目录1;
+                return 工作目录;
             }
             set
             {
-                工作目录1 = value;
+                工作目录 = value;
                 // Setting the folder also changes the process current directory. Relative paths
                 // used for backups resolve against it.
                 设置工作文件夹(value);
