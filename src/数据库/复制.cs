@@ -976,9 +976,9 @@ namespace 数据库
             /// position, which 对象&lt;T&gt; depends on. Handlers run after the record is queued for
             /// insert.
             /// </summary>
-            private Put记录 Put(int 对象号, int 属性名, object 值bytes)
+            private Put记录 Put(int 对象号, int 属性号, object 值bytes)
             {
-                Put记录 put = new Put记录(对象号, 属性名, 值bytes);
+                Put记录 put = new Put记录(对象号, 属性号, 值bytes);
                 Put记录List.Add(put);
                 put.时间号 = Put记录List.Count;
                 主需要添加变化记录s.Add(put);
@@ -1018,10 +1018,10 @@ namespace 数据库
             /// This resolves or creates the shared entry for this property and value, so equal
             /// values under one property share one 编号.
             /// </summary>
-            public Put记录(int 对象号, int 属性名, object 值bytes)
+            public Put记录(int 对象号, int 属性号, object 值bytes)
             {
                 this.对象号 = 对象号;
-                T属性 = 实体属性.Get(属性名, 值bytes);
+                T属性 = 实体属性.Get(属性号, 值bytes);
                 实体属性号 = T属性.编号;
 
             }

@@ -80,9 +80,9 @@ namespace 数据库
 			Properties = 数据基础功能.GetPropertiesNadkey(type);
 		}
 
-        public Put记录 Put(int 对象号, int 属性名, byte[] 值bytes)
+        public Put记录 Put(int 对象号, int 属性号, byte[] 值bytes)
 		{
-			var p = new Put记录(对象号, 属性名, 值bytes);
+			var p = new Put记录(对象号, 属性号, 值bytes);
 			Put(p);
 			return p;
 		}
@@ -109,8 +109,7 @@ namespace 数据库
 
 		public Put记录 Get(int 对象号, int 属性号)
 		{
-			var vs = default(List<Put记录>);
-			vs = Get对象Put记录s(对象号);
+			var vs = Get对象Put记录s(对象号);
 			return LastPut记录(vs, 属性号);
 		}
 
@@ -330,11 +329,11 @@ namespace 数据库
 				Put(对象号, id, 表名称);
 			}
 
-			public virtual Put记录 Put(int 对象号, int 属性名, object 值)
+			public virtual Put记录 Put(int 对象号, int 属性号, object 值)
 			{
 				var v = ByteConvertHelper.ToBytes(值);
 
-				return Def.Put(对象号, 属性名, v);
+				return Def.Put(对象号, 属性号, v);
 			}
 			public void PutObj(int 对象号, IList<PropertyInfo> Properties, object 值)
 			{
@@ -369,17 +368,17 @@ namespace 数据库
 				PutObj(对象号, Properties, item);
 			}
 
-			public override Put记录 Put(int 对象号, int 属性名, object 值)
+			public override Put记录 Put(int 对象号, int 属性号, object 值)
 			{
 				var v = ByteConvertHelper.ToBytes(值);
 
-				var last = LastPut记录(list, 属性名);
+				var last = LastPut记录(list, 属性号);
 				if (last != null && 基础功能.等于(last.值, v))
 				{
 					return last;
 				}
 
-				return base.Put(对象号, 属性名, v);
+				return base.Put(对象号, 属性号, v);
 			}
 		}
 	}

@@ -43,7 +43,7 @@ namespace 数据库
         public static List<inttobytes> Tointtobytes(List<int> list, string 属性名, Type 排序属性类型)
         {
             int 属性号 = Bytes编号表.取编号(属性名);
-            var 结果 = list.Select((int a) =>
+            return list.Select((int a) =>
             {
                 // A record without the property gets a null sort value, which the default comparer
                 // places before every non-null value in ascending order.
@@ -53,7 +53,6 @@ namespace 数据库
                     b = ByteConvertHelper.ToObject(数据记录s.Def.Get(a, 属性号)?.值,排序属性类型)
                 };
             }).ToList();
-            return 结果;
         }
 
         /// <summary>
@@ -139,14 +138,14 @@ namespace 数据库
         /// <summary>
         /// 按属性名创建一个终结集合
         /// </summary>
-        /// <param name="属性号"></param>
+        /// <param name="属性名"></param>
         /// <param name="属性值"></param>
         /// <param name="比较符号"></param>
         /// <returns></returns>
-        public static 有序集合 创建终结(string 属性号, object 属性值, 运算生成集合.值比较符号 比较符号)
+        public static 有序集合 创建终结(string 属性名, object 属性值, 运算生成集合.值比较符号 比较符号)
         {
             // The property name is turned into its number and then passed to 创建终结符.
-            return 创建终结符(Bytes编号表.取编号(属性号), 属性值, 比较符号);
+            return 创建终结符(Bytes编号表.取编号(属性名), 属性值, 比较符号);
         }
 
         /// <summary>

@@ -403,8 +403,7 @@ namespace 数据库
 
         public List<int> GetToList()
         {
-            var s = Get();
-            return s.ToList();
+            return Get().ToList();
         }
 
         static List<运算生成集合> List = new List<运算生成集合>();
@@ -532,7 +531,7 @@ namespace 数据库
                         判断 = bs =>
                         {
                             // Only the first stored byte is read for single-byte types.
-                            return (byte)bs[0] > 整数;
+                            return bs[0] > 整数;
                         };
                     }
                     else if (this.属性值 is sbyte)
@@ -654,7 +653,7 @@ namespace 数据库
                         byte 整数 = (byte)this.属性值;
                         判断 = bs =>
                         {
-                            return (byte)bs[0] < 整数;
+                            return bs[0] < 整数;
                         };
                     }
                     else if (this.属性值 is sbyte)
@@ -774,7 +773,7 @@ namespace 数据库
                         byte 整数 = (byte)this.属性值;
                         判断 = bs =>
                         {
-                            return (byte)bs[0] >= 整数;
+                            return bs[0] >= 整数;
                         };
                     }
                     else if (this.属性值 is sbyte)
@@ -894,7 +893,7 @@ namespace 数据库
                         byte 整数 = (byte)this.属性值;
                         判断 = bs =>
                         {
-                            return (byte)bs[0] <= 整数;
+                            return bs[0] <= 整数;
                         };
                     }
                     else if (this.属性值 is sbyte)
@@ -1019,9 +1018,9 @@ namespace 数据库
         {
         }
 
-        public 筛选(string 属性号, object 属性值, 值比较符号 比较符号)
+        public 筛选(string 属性名, object 属性值, 值比较符号 比较符号)
         {
-            this.属性号 = Bytes编号表.取编号(属性号);
+            this.属性号 = Bytes编号表.取编号(属性名);
             this.属性值 = 属性值;
             this.筛选方法 = 比较符号;
         }
