@@ -191,8 +191,7 @@ public static class 基础功能
 		if (bs1 == bs2) { return true; }
 		if (bs1 == null) { return false; }
 		if (bs2 == null) { return false; }
-		int s2 = bs1.Length;
-		if (s2 != bs2.Length) { return false; }
+		if (bs1.Length != bs2.Length) { return false; }
 		// Two empty arrays are settled here, because the offset overload pins &bs1[start], which
 		// throws on an empty array.
 		if (bs1.Length == 0) { return true; }

@@ -87,9 +87,9 @@ public class 数值集合
 	}
 
 	/// <summary>
-	/// 删除数值为min的数
+	/// 删除数值为v的数
 	/// </summary>
-	public void Remove(int min)
+	public void Remove(int v)
 	{
 		// Finds the last interval whose Min is at or below the value. A value past its Max is not
 		// held. A one-value interval is dropped. A value inside it splits it, so removing 5 from
@@ -97,25 +97,25 @@ public class 数值集合
 		for (int i = list.Count - 1; i >= 0; i--)
 		{
 			整数区间 xj = list[i];
-			if (min >= xj.Min)
+			if (v >= xj.Min)
 			{
-				if (min > xj.Max) return;
+				if (v > xj.Max) return;
 				if (xj.Min == xj.Max)
 				{
 					list.RemoveAt(i);
 				}
-				else if (min == xj.Min)
+				else if (v == xj.Min)
 				{
 					xj.Min += 1;
 				}
-				else if (min == xj.Max)
+				else if (v == xj.Max)
 				{
 					xj.Max -= 1;
 				}
-				else  if (min < xj.Max)
+				else  if (v < xj.Max)
 				{
-					list.Insert(i, new 整数区间() { Min = xj.Min, Max = min-1 });
-					xj.Min = min + 1;
+					list.Insert(i, new 整数区间() { Min = xj.Min, Max = v-1 });
+					xj.Min = v + 1;
 				}
 				return;
 			}

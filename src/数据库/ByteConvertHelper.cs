@@ -206,7 +206,7 @@ namespace 数据库
             }
             else if (value is System.Drawing.Color)
             {
-                results = BitConverter.GetBytes(Convert.ToInt32(((System.Drawing.Color)value).ToArgb()));
+                results = BitConverter.GetBytes(((System.Drawing.Color)value).ToArgb());
             }
             else if (value is TimeSpan)
             {
@@ -321,19 +321,19 @@ namespace 数据库
             Console.WriteLine("【long】类型转化为【8】个字节：" + string.Join(",", longByte));
 
 
-            var longbyte1 = BitConverter.GetBytes(1234567898764321UL);
-            Console.WriteLine("【ulong】类型转化为【8】个字节：" + string.Join(",", longbyte1));
+            var ulongByte = BitConverter.GetBytes(1234567898764321UL);
+            Console.WriteLine("【ulong】类型转化为【8】个字节：" + string.Join(",", ulongByte));
 
 
             var doubleByte = BitConverter.GetBytes(12345678.40625);
             Console.WriteLine("【double】类型转化为【8】个字节：" + string.Join(",", doubleByte));
 
             var decimalValue = 123456789.123456789M;
-            var decimalByte = decimal.GetBits(decimalValue);
-            Console.WriteLine("【decimal】类型转化为【4】个整数【int】：" + string.Join(",", decimalByte));
+            var decimalBits = decimal.GetBits(decimalValue);
+            Console.WriteLine("【decimal】类型转化为【4】个整数【int】：" + string.Join(",", decimalBits));
 
-            var decimalByte2 = decimalByte.SelectMany(element => BitConverter.GetBytes(element));
-            Console.WriteLine("【decimal】类型转化为【16】个字节：" + string.Join(",", decimalByte2));
+            var decimalByte = decimalBits.SelectMany(element => BitConverter.GetBytes(element));
+            Console.WriteLine("【decimal】类型转化为【16】个字节：" + string.Join(",", decimalByte));
 
             Console.WriteLine(string.Format("本计算机是否是低字节在前：【{0}】", BitConverter.IsLittleEndian));
             short number = 1000;

@@ -39,7 +39,7 @@ namespace 数据库
                     }
                 }
             }
-            return New(数据库.ByteConvertHelper.ToBytes((object)值)).编号;
+            return New(数据库.ByteConvertHelper.ToBytes(值)).编号;
         }
         public static int 取编号(byte[] 值)
         {
