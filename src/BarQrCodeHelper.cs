@@ -11,18 +11,18 @@ using ZXing.QrCode.Internal;
 
 public static class BarQrCodeHelper
 {
-    public static Bitmap 生成二维码(int Width, int Height, string code, Image loge)
+    public static Bitmap 生成二维码(int Width, int Height, string code, Image logo)
     {
         // Only the empty string is rejected here. A null code goes on to the writer, and the
         // writer's failure is swallowed by EncodeBarQrCode.
         if (code == "") return null;
-        ZXing.QrCode.QrCodeEncodingOptions options2 = new ZXing.QrCode.QrCodeEncodingOptions();
-        options2.CharacterSet = "UTF-8";
-        options2.ErrorCorrection = ZXing.QrCode.Internal.ErrorCorrectionLevel.M; //容错率级别
-        options2.Width = Width;
-        options2.Height = Height;
-        options2.Margin = 0;
-        return EncodeBarQrCode(code, options2, new BarQrCodeHelper.QrCodeOptions() { IsLogo=true , Logo=loge });
+        ZXing.QrCode.QrCodeEncodingOptions options = new ZXing.QrCode.QrCodeEncodingOptions();
+        options.CharacterSet = "UTF-8";
+        options.ErrorCorrection = ZXing.QrCode.Internal.ErrorCorrectionLevel.M; //容错率级别
+        options.Width = Width;
+        options.Height = Height;
+        options.Margin = 0;
+        return EncodeBarQrCode(code, options, new BarQrCodeHelper.QrCodeOptions() { IsLogo=true , Logo=logo });
 
     }
 
@@ -72,13 +72,13 @@ public static class BarQrCodeHelper
 
     public static Bitmap 生成二维码(int Width, string code, ZXing.QrCode.Internal.ErrorCorrectionLevel 纠错级别)
     {
-        ZXing.QrCode.QrCodeEncodingOptions options2 = new ZXing.QrCode.QrCodeEncodingOptions();
-        options2.CharacterSet = "UTF-8";
-        options2.ErrorCorrection = 纠错级别; //容错率级别
-        options2.Width = Width;
-        options2.Height = Width;
-        options2.Margin = 0;
-        return EncodeBarQrCode(code, options2, new BarQrCodeHelper.QrCodeOptions());
+        ZXing.QrCode.QrCodeEncodingOptions options = new ZXing.QrCode.QrCodeEncodingOptions();
+        options.CharacterSet = "UTF-8";
+        options.ErrorCorrection = 纠错级别; //容错率级别
+        options.Width = Width;
+        options.Height = Width;
+        options.Margin = 0;
+        return EncodeBarQrCode(code, options, new BarQrCodeHelper.QrCodeOptions());
     }
 
     public static Bitmap 嵌入图片(Bitmap 底图, Bitmap 图片, int 边距x, int 边距y)
@@ -107,7 +107,7 @@ public static class BarQrCodeHelper
 
         // The height keeps the embedded image's aspect ratio at the requested width. For example,
         // a 100×50 image at width 30 gives a height of 15.
-        Rectangle rect = new Rectangle(边距x, 边距y, 宽度, (int)((float)图片.Height * ((float)宽度 / (float)图片.Width)));
+        Rectangle rect = new Rectangle(边距x, 边距y, 宽度, (int)(图片.Height * ((float)宽度 / 图片.Width)));
         if (边框距 > 0)
         {
             GraphicsPath myRoundedRect = CreateRoundedRectanglePath(rect, 圆角弧度);
@@ -164,10 +164,10 @@ public static class BarQrCodeHelper
 
             if (qrcodeoptions != null && qrcodeoptions.Logo!=null)
             {
-                int retangleXY = (int)(options.Width * 0.85) / 2;
+                int rectangleXY = (int)(options.Width * 0.85) / 2;
                 // The logo sits in a white rounded box, LogoPadding inside its edge, with corners of
                 // radius Radius. Worked example: Width 200 gives a 30-pixel box at (85, 85).
-                Poster_Bmp = 嵌套图片(Poster_Bmp, (Bitmap)qrcodeoptions.Logo, (int)(options.Width * 0.15), retangleXY, retangleXY, qrcodeoptions.LogoPadding, qrcodeoptions.Radius);
+                Poster_Bmp = 嵌套图片(Poster_Bmp, (Bitmap)qrcodeoptions.Logo, (int)(options.Width * 0.15), rectangleXY, rectangleXY, qrcodeoptions.LogoPadding, qrcodeoptions.Radius);
 
 
             }
