@@ -331,7 +331,7 @@ namespace 数据库
                         {
                             // 不等于 tests each record of this property separately, so an object with
                             // several records can appear for each differing one.
-                            case 比较符号.不等于: 比较 = bs => ! ox(bs); break;
+                            case 比较符号.不等于: 比较 = bs => ! 判断等于(bs); break;
                             case 比较符号.大于:
                                 // The stored bytes are decoded according to the runtime type of
                                 // 属性值, so the query value must have the same type the property was
@@ -595,14 +595,14 @@ namespace 数据库
                     }
                     return 对象号集合缓存;
                 }
-                private bool ox(byte[] bs)
+                private bool 判断等于(byte[] bs)
                 {
                     byte[] bs2 = ByteConvertHelper.ToBytes(属性值);
                     return 基础功能.等于(bs, bs2);
                 }
-                private bool oy(byte[] bs)
+                private bool 判断不等于(byte[] bs)
                 {
-                    return !ox(bs);
+                    return !判断等于(bs);
                 }
                 /// <summary>
                 /// This yields one object number per matching record, so duplicates can occur
@@ -706,13 +706,13 @@ namespace 数据库
                 /// </summary>
                 public override void 处理a变动(Put记录 a)
                 {
-                    List<Put记录> xx;
-                    if (!缓存.TryGetValue(a.对象号, out xx))
+                    List<Put记录> puts;
+                    if (!缓存.TryGetValue(a.对象号, out puts))
                     {
-                        xx = new List<Put记录>();
-                        缓存.Add(a.对象号, xx);
+                        puts = new List<Put记录>();
+                        缓存.Add(a.对象号, puts);
                     }
-                    xx.Add(a);
+                    puts.Add(a);
                 }
             }
 
@@ -849,24 +849,24 @@ namespace 数据库
             /// </summary>
             public T ToObject<T>(int 对象号, IList<PropertyInfo> Properties) where T : new()
             {
-                T xx = new T();
-                Dictionary<int, List<Put记录>> xx1 = 对象号分组.Get();
-                List<Put记录> xxi = xx1[对象号];
+                T obj = new T();
+                Dictionary<int, List<Put记录>> 分组 = 对象号分组.Get();
+                List<Put记录> puts = 分组[对象号];
                 foreach (var item in Properties)
                 {
                     string 属性名 = item.Name;
                     int 属性号 = Bytes编号表.取编号(属性名);
                     Put记录 p;
-                    p = xxi.FindLast(a => a.属性.属性号 == 属性号);
+                    p = puts.FindLast(a => a.属性.属性号 == 属性号);
 
                     if (p != null)
                     {
                         object resulet = ByteConvertHelper.ToObject(p.属性.值, item.PropertyType);
                         if (resulet != null)
-                            item.SetValue(xx, resulet, null);
+                            item.SetValue(obj, resulet, null);
                     }
                 }
-                return xx;
+                return obj;
             }
             /// <summary>
             /// Each existing row becomes a new object. Its properties are written, then a 表名称
@@ -902,10 +902,10 @@ namespace 数据库
             private Put记录 Get(int 对象号, int 属性号)
             {
                 Put记录 r = null;
-                List<Put记录> xxxx;
+                List<Put记录> puts;
                 if (对象号分组.Get().Count > 0)
-                    if (对象号分组.Get().TryGetValue(对象号, out xxxx))
-                        r = xxxx.FindLast(a => a.属性.属性号 == 属性号);
+                    if (对象号分组.Get().TryGetValue(对象号, out puts))
+                        r = puts.FindLast(a => a.属性.属性号 == 属性号);
                 return r;
             }
             private object 获取属性值(int 对象号, string 属性名, Type type)
