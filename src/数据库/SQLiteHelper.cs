@@ -108,15 +108,15 @@ namespace 数据库
         }
 
         public SQLiteHelper(string dbPath,
-            SQLiteOpenFlags F = SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create)
+            SQLiteOpenFlags openFlags = SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create)
         {
             lock (ConnDic)
             {
-                // A second helper for the same path reuses the existing connection, and F is then
-                // ignored.
+                // A second helper for the same path reuses the existing connection, and openFlags is
+                // then ignored.
                 if (!ConnDic.TryGetValue(dbPath, out cnn))
                 {
-                    cnn = new SQLiteConnection(dbPath, F, false);
+                    cnn = new SQLiteConnection(dbPath, openFlags, false);
                     ConnDic.Add(dbPath, cnn);
                 }
                 OpenHelpers.Add(this);

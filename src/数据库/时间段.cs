@@ -59,8 +59,8 @@ namespace 数据库
 					break;
 				case 时间段枚举.本周:
 
-					var a1 = ds.AddDays(-(((int)ds.DayOfWeek + 6) % 7));
-					r.Min = a1.AddDays(第几 * 7);
+					var 本周 = ds.AddDays(-(((int)ds.DayOfWeek + 6) % 7));
+					r.Min = 本周.AddDays(第几 * 7);
 					r.Max = r.Min.AddDays(7);
 					break;
 				case 时间段枚举.近一周:
@@ -72,22 +72,22 @@ namespace 数据库
 				case 时间段枚举.本月:
 				case 时间段枚举.本季:
 				case 时间段枚举.本年:
-					var a = ds.AddDays(1 - ds.Day);
+					var 本月 = ds.AddDays(1 - ds.Day);
 					if (时间段 == 时间段枚举.本月)
 					{
-						r.Min = a.AddMonths(第几);
+						r.Min = 本月.AddMonths(第几);
 						r.Max = r.Min.AddMonths(1);
 					}
 					else if (时间段 == 时间段枚举.本季)
 					{
-						var a2 = a.AddMonths(-((ds.Month - 1) % 3));
-						r.Min = a2.AddMonths(第几 * 3);
+						var 本季 = 本月.AddMonths(-((ds.Month - 1) % 3));
+						r.Min = 本季.AddMonths(第几 * 3);
 						r.Max = r.Min.AddMonths(3);
 					}
 					else if (时间段 == 时间段枚举.本年)
 					{
-						var a3 = a.AddMonths(1 - a.Month);
-						r.Min = a3.AddYears(第几);
+						var 本年 = 本月.AddMonths(1 - 本月.Month);
+						r.Min = 本年.AddYears(第几);
 						r.Max = r.Min.AddYears(1);
 					}
 

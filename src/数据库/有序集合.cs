@@ -29,9 +29,9 @@ namespace 数据库
 
             // OrderBy and OrderByDescending are stable sorts, so records with equal or missing
             // values keep their order from the collection.
-            var leccs = 降序排序 ? listbyte.OrderByDescending(a => a.b) : listbyte.OrderBy(a => a.b);
+            var sorted = 降序排序 ? listbyte.OrderByDescending(a => a.b) : listbyte.OrderBy(a => a.b);
 
-            return leccs.Select(a => a.i).ToList();
+            return sorted.Select(a => a.i).ToList();
         }
         /// <summary>
         /// 将一个列表根据查询序列附加属性值到列表
